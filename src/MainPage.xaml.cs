@@ -108,7 +108,7 @@ namespace WP8StartScreen
             {
                 StandardTileData d = new StandardTileData()
                 {
-                    BackgroundImage = new Uri(path, UriKind.Relative),
+                    BackgroundImage = new Uri(path, UriKind.Absolute),
                 };
 
                 // action_launcher reads this tile number back from QueryString["tile"] to find the

@@ -1,0 +1,111 @@
+using System.Linq;
+using System.Windows;
+using Microsoft.Phone.Shell;
+using WP8StartScreen;
+using Xunit;
+
+namespace Tests
+{
+    public class MainPageTests : PhoneTest
+    {
+        [Fact] // J1
+        public void Start_reads_the_trial_licence_and_shows_the_main_page_with_its_ad()
+        {
+            var screen = Start();
+
+            Assert.True(phone.App.IsTrial);
+            Assert.IsType<MainPage>(phone.Page);
+            Assert.Contains("AdControl adControl1", screen);
+            Assert.Equal(Visibility.Visible, Named<FrameworkElement>("adControl1").Visibility);
+        }
+
+        [Fact] // J2
+        public void Coming_back_from_a_launcher_reads_the_licence_again()
+        {
+            Start();
+            SaveTile();
+            Start();
+            SetPaid(true);
+
+            var screen = Do("appbar 0", "ok");
+
+            Assert.Contains("task MarketplaceDetailTask", screen);
+            Assert.False(phone.App.IsTrial);
+        }
+
+        [Fact] // J3
+        public void Saved_tiles_are_listed_with_image_and_description_after_a_restart()
+        {
+            Start();
+            SaveTile(new action_item { name = "WiFi" }, new action_item { name = "Maps" });
+
+            var screen = Start();
+
+            Assert.Contains("[0] Image 173x173 | TextBlock \"WiFi,Maps\"", screen);
+        }
+
+        [Fact] // J4
+        public void Add_opens_the_designer_and_in_trial_a_second_tile_brings_the_marketplace_offer()
+        {
+            Start();
+            Do("appbar 0");
+            Assert.IsType<TileDesigner>(phone.Page);
+
+            SaveTile();
+            Start();
+            var cancelled = Do("appbar 0", "cancel");
+            Assert.Contains("limited to one tile", cancelled);
+            Assert.DoesNotContain("task", cancelled);
+            Assert.IsType<MainPage>(phone.Page);
+
+            Assert.Contains("task MarketplaceDetailTask: ContentIdentifier=00000000-0000-0000-0000-000000000000", Do("appbar 0", "ok"));
+        }
+
+        [Fact] // J5
+        public void Pin_creates_the_selected_tiles_start_tile_once_and_nothing_without_a_selection()
+        {
+            Start();
+            SaveTile();
+            Start();
+
+            Do("appbar 2");
+            Assert.Equal(new[] { "/" }, PinnedUris());
+
+            Do("select listBox1 0", "appbar 2", "appbar 2");
+            Assert.Equal(new[] { "/", "/action_launcher.xaml?tile=1" }, PinnedUris());
+            Assert.Equal("isostore:\\Shared\\ShellContent\\tile_live1.png", Assert.IsType<System.Uri>(ShellTile.ActiveTiles.Last().BackgroundImage).OriginalString);
+        }
+
+        [Fact] // J6
+        public void Delete_removes_the_start_tile_the_row_and_the_stored_entry()
+        {
+            Start();
+            SaveTile(new action_item { name = "first" });
+            SaveTile(new action_item { name = "second" });
+            Start();
+            Do("select listBox1 0", "appbar 2");
+
+            var screen = Do("menu listBox1 0");
+
+            Assert.DoesNotContain("first", screen);
+            Assert.Contains("[0] Image 173x173 | TextBlock \"second\"", screen);
+            Assert.Equal(new[] { "/" }, PinnedUris());
+            Start();
+            Assert.Equal(2, Assert.Single(StoredTiles()).tile_number);
+        }
+
+        [Fact] // J7
+        public void Help_shows_the_overlay_and_help_or_a_tap_hides_it()
+        {
+            Start();
+            var help = Named<FrameworkElement>("help_grid");
+
+            Do("appbar 1");
+            Assert.Equal(Visibility.Visible, help.Visibility);
+            Do("appbar 1");
+            Assert.Equal(Visibility.Collapsed, help.Visibility);
+            Do("appbar 1", "tap help_grid");
+            Assert.Equal(Visibility.Collapsed, help.Visibility);
+        }
+    }
+}
