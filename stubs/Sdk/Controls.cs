@@ -43,7 +43,7 @@ namespace System.Windows.Controls
     {
         IEnumerable itemsSource;
         int selectedIndex = -1;
-        internal List<ListBoxItem> containers = new();
+        List<ListBoxItem> containers = new();
 
         public ListBox() { ItemContainerGenerator = new ItemContainerGenerator(this); }
 
@@ -54,11 +54,11 @@ namespace System.Windows.Controls
         /// <summary>Read when the list is shown or asked, so later changes to the source show.</summary>
         public IList Items => itemsSource?.Cast<object>().ToList() ?? new List<object>();
 
-        /// <summary>A new source clears the selection.</summary>
+        /// <summary>A new source clears the selection and makes the rows anew.</summary>
         public IEnumerable ItemsSource
         {
             get => itemsSource;
-            set { itemsSource = value; selectedIndex = -1; }
+            set { itemsSource = value; selectedIndex = -1; containers.Clear(); }
         }
 
         public int SelectedIndex
