@@ -142,7 +142,7 @@ namespace Phone
         public void PrintScreen()
         {
             Console.WriteLine("== " + Page.GetType().Name + " ==");
-            Print(Page, "");
+            Print(Page, "", Console.Out);
             if (Device.Dialog is PickerBoxDialog picker)
             {
                 Console.WriteLine("picker " + picker.Title);
@@ -160,31 +160,28 @@ namespace Phone
         }
 
         /// <summary>Each visible element with a name or something to show, then what it holds; a list shows its rows.</summary>
-        static void Print(FrameworkElement e, string indent)
+        static void Print(FrameworkElement e, string indent, TextWriter output)
         {
             if (e.Visibility != Visibility.Visible || e is Popup { IsOpen: false })
                 return;
             var shown = Describe(e);
             if (e.Name != null || shown != "")
             {
-                Console.WriteLine(indent + e.GetType().Name + (e.Name != null ? " " + e.Name : "") + shown);
+                output.WriteLine(indent + e.GetType().Name + (e.Name != null ? " " + e.Name : "") + shown);
                 indent += "  ";
             }
             if (e is ListBox list)
                 foreach (var (row, i) in list.Containers().Select((row, i) => (row, i)))
-                    Console.WriteLine(indent + "[" + i + "]" + (i == list.SelectedIndex ? "* " : " ") + Row(row));
+                    output.WriteLine(indent + "[" + i + "]" + (i == list.SelectedIndex ? "* " : " ") + Row(row));
             var children = e is Pivot pivot ? new FrameworkElement[] { pivot.Items[pivot.SelectedIndex] } : e.LogicalChildren.ToArray();
             foreach (var child in children)
-                Print(child, indent);
+                Print(child, indent, output);
         }
 
         static string Row(FrameworkElement row)
         {
             var lines = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(lines);
-            Print(row, "");
-            Console.SetOut(console);
+            Print(row, "", lines);
             return string.Join(" | ", lines.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
         }
 

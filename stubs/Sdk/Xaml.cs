@@ -33,8 +33,6 @@ namespace System.Windows
         {
             var o = Activator.CreateInstance(TypeOf(e.Name));
             Fill(o, e, root, names);
-            if (names == null)
-                (o as FrameworkElement)?.Refresh();
             return o;
         }
 
