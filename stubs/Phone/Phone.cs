@@ -2,7 +2,6 @@
 // page or a tile's URI), reads one command a line, and prints the screen as text after each input.
 using System;
 using System.IO;
-using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -111,15 +110,11 @@ namespace Phone
             return true;
         }
 
-        /// <summary>The size of a tile's image, read from the app's store.</summary>
+        /// <summary>The size of a tile's image, read as the app's list reads it.</summary>
         static string Size(Uri image)
         {
-            if (image == null || !image.OriginalString.StartsWith("isostore:"))
+            if (new FilePathToImageConverter().Convert(image?.OriginalString, typeof(ImageSource), null, null) is not BitmapSource bitmap)
                 return "";
-            using var store = IsolatedStorageFile.GetUserStoreForApplication();
-            using var file = store.OpenFile(image.OriginalString.Substring(9), FileMode.Open);
-            var bitmap = new BitmapImage();
-            bitmap.SetSource(file);
             return " " + bitmap.PixelWidth + "x" + bitmap.PixelHeight;
         }
 
