@@ -2,8 +2,8 @@
  * Lists the saved tiles and lets the user add, pin, delete and get help on them. The tiles live in
  * isolated storage settings under the key "tiles", and saved_items is that same stored collection,
  * so deleting an entry changes the collection and then writes it back. A pinned tile points to
- * action_launcher with its tile number in the query string, and an existing pin is found by
- * looking for "tile=" plus that number in a tile's navigation URI. FilePathToImageConverter turns
+ * action_launcher with its tile number in the query string, and an existing pin is found by its
+ * navigation URI ending in "?tile=" plus that number. FilePathToImageConverter turns
  * a stored image path into a bitmap; paths that start with "isostore:" are read from isolated
  * storage.
  */
@@ -100,7 +100,7 @@ namespace WP8StartScreen
 
             string path = saved_items[listBox1.SelectedIndex].tile_file;
 
-            var ST = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("tile=" + saved_items[listBox1.SelectedIndex].tile_number));
+            var ST = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().EndsWith("?tile=" + saved_items[listBox1.SelectedIndex].tile_number));
 
             // A tile is pinned only when none is found, so pressing the button again adds no
             // duplicate.
@@ -129,7 +129,7 @@ namespace WP8StartScreen
             // Get the selected index
             Int32 SelectedIndex = this.listBox1.ItemContainerGenerator.IndexFromContainer(lbi);
 
-            var ST = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().Contains("tile=" + saved_items[SelectedIndex].tile_number));
+            var ST = ShellTile.ActiveTiles.FirstOrDefault(x => x.NavigationUri.ToString().EndsWith("?tile=" + saved_items[SelectedIndex].tile_number));
 
             // Unpins the start tile first, while its number can still be read from saved_items.
             if (ST != null)

@@ -118,7 +118,7 @@ namespace WP8StartScreen
                 prompt.Completed += new EventHandler<PopUpEventArgs<string, PopUpResult>>(prompt_Completed2);
                 prompt.Show();
             }
-            else //display PopUp with catalog icons
+            else if (imageTypeDialog.SelectedIndex == 1) //display PopUp with catalog icons
             {
                 iconPicker.IsOpen = true;
                 ApplicationBar.IsVisible = false;
@@ -127,6 +127,8 @@ namespace WP8StartScreen
 
         void prompt_Completed2(object sender, PopUpEventArgs<string, PopUpResult> e)
         {
+            if (e.PopUpResult != PopUpResult.Ok)
+                return;
             Uri url;
             string webs = e.Result;
             webs = webs.Replace("http://", "");
@@ -286,6 +288,13 @@ namespace WP8StartScreen
         void prompt_Completed(object sender, PopUpEventArgs<string, PopUpResult> e)
         {
             bool valid_url = true;
+            if (e.PopUpResult != PopUpResult.Ok)
+            {
+                actions.RemoveAt(actions.Count - 1);
+                actions_list.ItemsSource = null;
+                actions_list.ItemsSource = actions;
+                return;
+            }
             switch (actions[actions.Count - 1].task)
             {
                 case 2:

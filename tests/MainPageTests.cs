@@ -1,3 +1,4 @@
+using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Windows;
 using Microsoft.Phone.Shell;
@@ -74,6 +75,15 @@ namespace Tests
             Do("select listBox1 0", "appbar 2", "appbar 2");
             Assert.Equal(new[] { "/", "/action_launcher.xaml?tile=1" }, PinnedUris());
             Assert.Equal("isostore:\\Shared\\ShellContent\\tile_live1.png", Assert.IsType<System.Uri>(ShellTile.ActiveTiles.Last().BackgroundImage).OriginalString);
+
+            // Tile 10's pin is not tile 1's.
+            ShellTile.ActiveTiles.Last().Delete();
+            IsolatedStorageSettings.ApplicationSettings.Remove("num_tiles");
+            IsolatedStorageSettings.ApplicationSettings.Add("num_tiles", 9);
+            SaveTile();
+            Start();
+            Do("select listBox1 1", "appbar 2", "select listBox1 0", "appbar 2");
+            Assert.Equal(new[] { "/", "/action_launcher.xaml?tile=10", "/action_launcher.xaml?tile=1" }, PinnedUris());
         }
 
         [Fact] // J6
@@ -81,17 +91,19 @@ namespace Tests
         {
             Start();
             SaveTile(new action_item { name = "first" });
-            SaveTile(new action_item { name = "second" });
+            IsolatedStorageSettings.ApplicationSettings.Remove("num_tiles");
+            IsolatedStorageSettings.ApplicationSettings.Add("num_tiles", 9);
+            SaveTile(new action_item { name = "tenth" });
             Start();
-            Do("select listBox1 0", "appbar 2");
+            Do("select listBox1 1", "appbar 2", "select listBox1 0", "appbar 2");
 
             var screen = Do("menu listBox1 0");
 
             Assert.DoesNotContain("first", screen);
-            Assert.Contains("[0] Image 173x173 | TextBlock \"second\"", screen);
-            Assert.Equal(new[] { "/" }, PinnedUris());
+            Assert.Contains("[0] Image 173x173 | TextBlock \"tenth\"", screen);
+            Assert.Equal(new[] { "/", "/action_launcher.xaml?tile=10" }, PinnedUris());
             Start();
-            Assert.Equal(2, Assert.Single(StoredTiles()).tile_number);
+            Assert.Equal(10, Assert.Single(StoredTiles()).tile_number);
         }
 
         [Fact] // J7

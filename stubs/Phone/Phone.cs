@@ -87,8 +87,10 @@ namespace Phone
                     ((InputPrompt)Device.Dialog).Complete(line.Length > 5 ? line.Substring(5) : "");
                     break;
                 case "back":
-                    if (Device.Dialog != null)
-                        Device.Dialog = null;
+                    if (Device.Dialog is PickerBoxDialog open)
+                        open.Pick(-1);
+                    else if (Device.Dialog is InputPrompt typing)
+                        typing.Complete(typing.Value, PopUpResult.Cancelled);
                     else if (!App.RootFrame.GoBack())
                     {
                         PhoneApplicationService.Current.Close();

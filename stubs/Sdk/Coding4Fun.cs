@@ -23,12 +23,12 @@ namespace Coding4Fun.Phone.Controls
 
         public void Show() => Device.Dialog = this;
 
-        /// <summary>The user typed the text and pressed OK.</summary>
-        internal void Complete(string text)
+        /// <summary>The user typed the text and pressed OK, or pressed back (Cancelled).</summary>
+        internal void Complete(string text, PopUpResult result = PopUpResult.Ok)
         {
             Device.Dialog = null;
             Value = text;
-            Completed?.Invoke(this, new PopUpEventArgs<string, PopUpResult> { Result = text, PopUpResult = PopUpResult.Ok });
+            Completed?.Invoke(this, new PopUpEventArgs<string, PopUpResult> { Result = text, PopUpResult = result });
         }
     }
 

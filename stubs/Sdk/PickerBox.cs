@@ -19,12 +19,12 @@ namespace Phone.Controls
 
         public void Show() => Device.Dialog = this;
 
-        /// <summary>The user picked a row: the dialog closes and leaves the screen.</summary>
+        /// <summary>The user picked a row, or pressed back (-1): the dialog closes and leaves the screen.</summary>
         internal void Pick(int index)
         {
             Device.Dialog = null;
             SelectedIndex = index;
-            SelectedItem = ItemSource.Cast<object>().ElementAt(index);
+            SelectedItem = index < 0 ? null : ItemSource.Cast<object>().ElementAt(index);
             Closed?.Invoke(this, EventArgs.Empty);
             RaiseUnloaded();
         }
