@@ -6,7 +6,7 @@ namespace Tests
 {
     public class ActionLauncherTests : PhoneTest
     {
-        [Fact] // J16
+        [Fact]
         public void A_pinned_tile_lists_its_actions_and_opens_the_picked_task()
         {
             Start();

@@ -9,7 +9,7 @@ namespace Tests
 {
     public class MainPageTests : PhoneTest
     {
-        [Fact] // J1
+        [Fact]
         public void Start_reads_the_trial_licence_and_shows_the_main_page_with_its_ad()
         {
             var screen = Start();
@@ -20,7 +20,7 @@ namespace Tests
             Assert.Equal(Visibility.Visible, Named<FrameworkElement>("adControl1").Visibility);
         }
 
-        [Fact] // J2
+        [Fact]
         public void Coming_back_from_a_launcher_reads_the_licence_again()
         {
             Start();
@@ -34,7 +34,7 @@ namespace Tests
             Assert.False(phone.App.IsTrial);
         }
 
-        [Fact] // J3
+        [Fact]
         public void Saved_tiles_are_listed_with_image_and_description_after_a_restart()
         {
             Start();
@@ -45,7 +45,7 @@ namespace Tests
             Assert.Contains("[0] Image 173x173 | TextBlock \"WiFi,Maps\"", screen);
         }
 
-        [Fact] // J4
+        [Fact]
         public void Add_opens_the_designer_and_in_trial_a_second_tile_brings_the_marketplace_offer()
         {
             Start();
@@ -62,7 +62,7 @@ namespace Tests
             Assert.Contains("task MarketplaceDetailTask: ContentIdentifier=00000000-0000-0000-0000-000000000000", Do("appbar 0", "ok"));
         }
 
-        [Fact] // J5
+        [Fact]
         public void Pin_creates_the_selected_tiles_start_tile_once_and_nothing_without_a_selection()
         {
             Start();
@@ -86,7 +86,7 @@ namespace Tests
             Assert.Equal(new[] { "/", "/action_launcher.xaml?tile=10", "/action_launcher.xaml?tile=1" }, PinnedUris());
         }
 
-        [Fact] // J6
+        [Fact]
         public void Delete_removes_the_start_tile_the_row_and_the_stored_entry()
         {
             Start();
@@ -106,7 +106,7 @@ namespace Tests
             Assert.Equal(10, Assert.Single(StoredTiles()).tile_number);
         }
 
-        [Fact] // J7
+        [Fact]
         public void Help_shows_the_overlay_and_help_or_a_tap_hides_it()
         {
             Start();

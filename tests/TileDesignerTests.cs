@@ -22,7 +22,7 @@ namespace Tests
 
         Color Fill(string square) => ((SolidColorBrush)Named<Rectangle>(square).Fill).Color;
 
-        [Fact] // J8
+        [Fact]
         public void A_tapped_square_is_drawn_in_full_colour_and_the_others_faded()
         {
             Design();
@@ -33,7 +33,7 @@ namespace Tests
             Assert.Equal("#960000FF", Fill("RTL").ToString());
         }
 
-        [Fact] // J9
+        [Fact]
         public void The_picker_colour_the_accent_or_transparent_colour_the_selected_square()
         {
             Design();
@@ -50,7 +50,7 @@ namespace Tests
             Assert.Equal(Colors.Transparent, Fill("RTR"));
         }
 
-        [Fact] // J10
+        [Fact]
         public void A_catalog_icon_becomes_the_squares_icon()
         {
             Design();
@@ -62,7 +62,7 @@ namespace Tests
             Assert.Equal("TileIcons/ic7.png", ((BitmapImage)Named<Image>("img1").Source).UriSource.OriginalString);
         }
 
-        [Fact] // J11
+        [Fact]
         public void A_websites_favicon_is_resized_and_centred_as_the_squares_icon()
         {
             var server = Favicons.Server.Start(0);
@@ -79,7 +79,7 @@ namespace Tests
             Assert.Equal(0, icon.Pixels[22 * 45 + 31] >> 24 & 0xFF);
         }
 
-        [Fact] // J12
+        [Fact]
         public void An_action_takes_its_value_and_in_trial_a_second_one_brings_the_offer()
         {
             Design();
@@ -115,7 +115,7 @@ namespace Tests
             Assert.Contains("[1] TextBlock \"搜索任务\" | TextBlock \"cats\"", screen);
         }
 
-        [Fact] // J13
+        [Fact]
         public void Delete_removes_an_action()
         {
             Design();
@@ -126,7 +126,7 @@ namespace Tests
             Assert.Empty(Named<ListBox>("actions_list").Items);
         }
 
-        [Fact] // J14
+        [Fact]
         public void Create_saves_the_drawn_tile_with_its_actions_and_pins_it()
         {
             Design();
@@ -155,7 +155,7 @@ namespace Tests
                 Assert.InRange(argb >> shift & 0xFF, (expected.Argb >> shift & 0xFF) - 8, (expected.Argb >> shift & 0xFF) + 8);
         }
 
-        [Fact] // J15
+        [Fact]
         public void Help_shows_the_current_pivot_pages_overlay_and_hides_it()
         {
             Design();
