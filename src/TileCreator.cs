@@ -57,7 +57,6 @@ public class TileCreator {
             bitmap.Blit(new Rect(111,111,45,45), new WriteableBitmap(tile.icon_bottom_right),new Rect(0,0,45,45));
         }
         // Save tile
-        IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication ();
         int tile_number = get_and_inc_tile ();
         string path = "\\Shared\\ShellContent\\tile_live" + tile_number + ".png";
         using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
