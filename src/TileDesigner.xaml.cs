@@ -31,7 +31,7 @@ namespace WP8StartScreen
         DialogViewModel viewModel;
         ColorItem currentColorItem;
         int currentIcon;
-        InputPrompt prompte;
+        InputPrompt actionPrompt;
         Uri fav_icon_link;
         List<action_item> avail_actions = new List<action_item>{new action_item{name="WiFi 开关", description="打开/关闭 WiFi"},
                                                                 new action_item{name="蓝牙开关",description="打开/关闭蓝牙"},
@@ -62,7 +62,7 @@ namespace WP8StartScreen
             InitCustomPickerDialog();
             update_tiles();
             add_image_sources();
-            prompte = new InputPrompt();
+            actionPrompt = new InputPrompt();
         }
 
         private void add_image_sources()
@@ -194,15 +194,15 @@ namespace WP8StartScreen
 
         private void show_dialog(string title, string message)
         {
-            prompte = new InputPrompt();
-            prompte.Completed += new EventHandler<PopUpEventArgs<string, PopUpResult>>(prompt_Completed);
-            prompte.Title = title;
-            prompte.Message = message;
+            actionPrompt = new InputPrompt();
+            actionPrompt.Completed += new EventHandler<PopUpEventArgs<string, PopUpResult>>(prompt_Completed);
+            actionPrompt.Title = title;
+            actionPrompt.Message = message;
             if (title.Contains("Web"))
             {
-                prompte.Value = "http://";
+                actionPrompt.Value = "http://";
             }
-            prompte.Show();
+            actionPrompt.Show();
         }
 
         void actionDialog_Unloaded(object sender, RoutedEventArgs e)
