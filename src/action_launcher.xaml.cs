@@ -107,13 +107,13 @@ namespace WP8StartScreen
                 case 3:
                     {
                         // Only the recipient is filled in; the user writes the subject and body.
-                        var email_ = new EmailComposeTask
+                        var email = new EmailComposeTask
                         {
                             To = action.email_task
                            
                         };
 
-                        email_.Show();
+                        email.Show();
                     }
                     break;
 
