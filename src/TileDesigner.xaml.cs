@@ -159,9 +159,8 @@ namespace WP8StartScreen
             WriteableBitmap bitmap = new WriteableBitmap(icon);
             bitmap = bitmap.Resize(web_icon_size, web_icon_size, WriteableBitmapExtensions.Interpolation.Bilinear);
 
-            Color col = Colors.Transparent;
             WriteableBitmap bmp1 = new WriteableBitmap(45, 45);
-            bmp1.Clear(col);
+            bmp1.Clear(Colors.Transparent);
 
             int xy = (int)((45 / 2.0) - (web_icon_size / 2.0));
             var rect_dest = new Rect(xy, xy, web_icon_size, web_icon_size);
